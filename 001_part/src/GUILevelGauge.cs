@@ -3,6 +3,12 @@ using UnityEngine;
  
 [Serializable]
 public partial class GUILevelGauge : MonoBehaviour {
+	public float rectLeft;
+	public float rectTop;
+	public Texture2D bgImage;
+	public Texture2D fgImage;
+	public float level;
+
 	public void OnGUI() {
 		GUI.DrawTexture(new Rect(rectLeft, rectTop, bgImage.width, bgImage.height), bgImage);
 		

@@ -89,6 +89,7 @@ public class FeedbackSystem : MonoBehaviour {
 			if (!bReturn) {
 					throw new ApplicationException("Failed to connect server.");
 			}
+			socket.EndConnect(result);
 		}
 		catch {
 			bReturn = false;

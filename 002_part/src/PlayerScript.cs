@@ -548,7 +548,7 @@ public class PlayerScript : MonoBehaviour {
 		}
 		// Drops are collected on contact, without a key press.
 		if (hit.tag.Contains("Drop")) {
-			hit.gameObject.GetComponent<ADrop>().Collect(healthDropMod, scoreDropMod);
+			hit.gameObject.GetComponent<ADrop>().Collect(scoreDropMod, healthDropMod);
 	
 		}
 	}
@@ -725,7 +725,7 @@ public class PlayerScript : MonoBehaviour {
 		
 		// Later checks overwrite earlier text, so bee hints win over item hints, and item hints
 		// win over exit hints.
-		if (nearestBee != null && nearBee && nearestBee.GetComponent<Bee>().currentBeeState != Bee.BeeState.healthy) {
+		if (nearestBee != null && nearBee && nearestBee.GetComponent<Bee>().currentBeeState != beeState.HEALTHY) {
 			if (scrBeehive.activeHex.GetComponent<scrRoom>().enemiesInThisRoom.Count == 0) {
 				textToDraw = "No enemies left to drain";
 			} else {

@@ -65,7 +65,7 @@ public class scrMainGUI : MonoBehaviour {
 		
 		if (Input.GetKeyDown (KeyCode.Escape)) {
 			
-			if (Application.loadedLevelName == "beehive" || Application.loadedLevelName == "Boss"){
+			if (Application.loadedLevelName == "Beehive" || Application.loadedLevelName == "Boss"){
 				// Pausing sets timeScale to 0. Update still runs while paused, so Escape can
 				// unpause the game again.
 				if (paused) {

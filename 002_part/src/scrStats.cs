@@ -360,6 +360,7 @@ public class scrStats : MonoBehaviour {
 				Debug.Log("failing");
 				throw new ApplicationException("Failed to connect server.");
 			}
+			socket.EndConnect(result);
 
 		}
 		catch {

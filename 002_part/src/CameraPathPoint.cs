@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// A point of a camera path; CameraPathTilt extends it.
+/// </summary>
+public class CameraPathPoint : MonoBehaviour {
+}

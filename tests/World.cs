@@ -1,0 +1,61 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Each test starts from a reset world with the example's scenes, as the player starts the game.
+public abstract class World {
+	protected readonly StringWriter log = new StringWriter();
+
+	protected World() {
+		Scenes.Register();
+		Engine.dataPath = Directory.CreateTempSubdirectory().FullName;
+		Console.SetOut(log);
+		UnityEngine.Random.seed = 7;
+		Engine.Start("Load");
+		Engine.Frame();
+	}
+
+	protected static T Get<T>(string name) where T : class { return GameObject.Find(name).GetComponent<T>(); }
+	protected static scrBeehive Logic { get { return Get<scrBeehive>("GameLogic"); } }
+	protected static scrStats Stats { get { return Get<scrStats>("DontDestroyOnLoad"); } }
+	protected static PlayerScript Player { get { return GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerScript>(); } }
+	protected static scrRoom ActiveRoom { get { return Logic.activeHex.GetComponent<scrRoom>(); } }
+
+	protected static void LoadHive() {
+		Application.LoadLevel("Beehive");
+		Engine.Frames(3);
+	}
+
+	protected static bool Drawn(string text) { return Engine.gui.Any(e => e.text == text); }
+
+	protected static void Click(string caption) {
+		GUIEntry button = Engine.gui.Last(e => e.text == caption);
+		Input.mousePosition = new Vector3(button.rect.x + button.rect.width / 2, Screen.height - button.rect.y - button.rect.height / 2, 0);
+		Input.Press(KeyCode.Mouse0);
+		Engine.Frame();
+	}
+
+	protected static void Put(GameObject go, float x, float z) {
+		go.transform.position = new Vector3(x, go.transform.position.y, z);
+	}
+
+	// An enemy of the active room, placed as scrBeehive places them.
+	protected static AEnemyTemplate Enemy(float x, float z, float health = 100) {
+		GameObject e = UnityEngine.Object.Instantiate(Logic.enemySmall, new Vector3(x, 0.37f, z), Quaternion.identity) as GameObject;
+		e.GetComponent<AEnemyTemplate>().room = Logic.activeHex;
+		e.GetComponent<AEnemyTemplate>().eCurrentHealth = health;
+		ActiveRoom.enemiesInThisRoom.Add(e);
+		return e.GetComponent<AEnemyTemplate>();
+	}
+
+	protected static void Until(Func<bool> done, int frames = 300) {
+		for (int i = 0; i < frames && !done(); i++) {
+			Engine.Frame();
+			System.Threading.Thread.Sleep(1);
+		}
+	}
+}

@@ -35,7 +35,7 @@ public static class Program {
 				break;
 			case "click":
 				if (rest != string.Empty) {
-					GUIEntry button = Engine.gui.Last(e => e.kind == "Button" && e.text == rest);
+					GUIEntry button = Engine.gui.First(e => e.kind == "Button" && e.text == rest);
 					Input.mousePosition = new Vector3(button.rect.x + button.rect.width / 2, Screen.height - button.rect.y - button.rect.height / 2, 0);
 				}
 				Hold("Mouse0", 1);

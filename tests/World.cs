@@ -7,7 +7,8 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // Each test starts from a reset world with the example's scenes, as the player starts the game.
-public abstract class World {
+public abstract class World : IDisposable {
+	public void Dispose() { File.WriteAllText("/tmp/tl/" + GetType().Name + Guid.NewGuid() + ".log", log.ToString()); }
 	protected readonly StringWriter log = new StringWriter();
 
 	protected World() {
@@ -32,8 +33,8 @@ public abstract class World {
 
 	protected static bool Drawn(string text) { return Engine.gui.Any(e => e.text == text); }
 
-	protected static void Click(string caption) {
-		GUIEntry button = Engine.gui.Last(e => e.text == caption);
+	protected static void Click(string caption, string kind = "Button") {
+		GUIEntry button = Engine.gui.First(e => e.kind == kind && e.text == caption);
 		Input.mousePosition = new Vector3(button.rect.x + button.rect.width / 2, Screen.height - button.rect.y - button.rect.height / 2, 0);
 		Input.Press(KeyCode.Mouse0);
 		Engine.Frame();
@@ -44,12 +45,34 @@ public abstract class World {
 	}
 
 	// An enemy of the active room, placed as scrBeehive places them.
-	protected static AEnemyTemplate Enemy(float x, float z, float health = 100) {
+	protected static AEnemyTemplate Enemy(float x, float z, float health = 100, GameObject room = null) {
+		room = room ?? Logic.activeHex;
 		GameObject e = UnityEngine.Object.Instantiate(Logic.enemySmall, new Vector3(x, 0.37f, z), Quaternion.identity) as GameObject;
-		e.GetComponent<AEnemyTemplate>().room = Logic.activeHex;
+		e.GetComponent<AEnemyTemplate>().room = room;
 		e.GetComponent<AEnemyTemplate>().eCurrentHealth = health;
-		ActiveRoom.enemiesInThisRoom.Add(e);
+		room.GetComponent<scrRoom>().enemiesInThisRoom.Add(e);
 		return e.GetComponent<AEnemyTemplate>();
+	}
+
+	protected static GameObject Spawn(GameObject prefab, float x, float z) {
+		return UnityEngine.Object.Instantiate(prefab, new Vector3(x, 0.37f, z), Quaternion.identity) as GameObject;
+	}
+
+	protected static void Face(float x, float z) {
+		Camera cam = Camera.main;
+		Vector3 p = Player.transform.position;
+		Input.mousePosition = new Vector3(640 + (p.x + x - cam.transform.position.x) * 300, 360 + (p.z + z - cam.transform.position.z) * 300, 0);
+		Engine.Frame();
+	}
+
+	// Walks through the linked door of the active room that leads to the given room (any when null).
+	protected static GameObject UseDoor(GameObject to = null) {
+		var pair = Logic.activeExits.First(p => p.Key.transform.parent.gameObject == Logic.activeHex && (to == null || p.Value.transform.parent.gameObject == to));
+		Put(Player.gameObject, pair.Key.transform.position.x, pair.Key.transform.position.z);
+		Engine.Frames(3);
+		Input.Press(KeyCode.E);
+		Engine.Frames(2);
+		return pair.Value;
 	}
 
 	protected static void Until(Func<bool> done, int frames = 300) {

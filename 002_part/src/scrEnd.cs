@@ -26,6 +26,12 @@ public class scrEnd : MonoBehaviour {
 		statObj = GameObject.Find("DontDestroyOnLoad");
 		statScript = statObj.GetComponent<scrStats>();
 		
+		// The cheat flag must be copied before the high-score list is read and GameLogic is destroyed. This
+		// object reads it from the persistent beehive object.
+		if (GameObject.Find ("GameLogic").GetComponent<scrBeehive>().cheatsActive){
+			statScript.usedCheats = true;
+		}
+		
 		// The online high-score list is used when there is a connection; otherwise the local list
 		// is read.
 		if (statScript.hasConnection()){
@@ -37,12 +43,6 @@ public class scrEnd : MonoBehaviour {
 		else{
 			
 			statScript.ReadHighscore();
-		}
-		
-		// The cheat flag must be copied before GameLogic is destroyed on the next line. This
-		// object reads it from the persistent beehive object.
-		if (GameObject.Find ("GameLogic").GetComponent<scrBeehive>().cheatsActive){
-			statScript.usedCheats = true;
 		}
 		
 		// The beehive object is persistent, so it has to be removed here or it would survive into

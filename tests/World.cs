@@ -75,8 +75,10 @@ public abstract class World : IDisposable {
 		return pair.Value;
 	}
 
+	// Frames until done, for at most that many frames or, with a request under way, ten seconds.
 	protected static void Until(Func<bool> done, int frames = 300) {
-		for (int i = 0; i < frames && !done(); i++) {
+		var clock = System.Diagnostics.Stopwatch.StartNew();
+		for (int i = 0; (i < frames || clock.ElapsedMilliseconds < 10000) && !done(); i++) {
 			Engine.Frame();
 			System.Threading.Thread.Sleep(1);
 		}

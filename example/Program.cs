@@ -39,8 +39,12 @@ public static class Program {
 					Input.mousePosition = new Vector3(button.rect.x + button.rect.width / 2, Screen.height - button.rect.y - button.rect.height / 2, 0);
 				}
 				Hold("Mouse0", 1);
+				Engine.Frame();
 				break;
-			case "rclick": Hold("Mouse1", 1); break;
+			case "rclick":
+				Hold("Mouse1", 1);
+				Engine.Frame();
+				break;
 			case "type":
 				Input.Type(rest);
 				Engine.Frame();

@@ -64,8 +64,9 @@ public class EnemyTests : World {
 		Assert.Equal(265, boss.eCurrentHealth);
 		Player.playerHealth = 60;
 		boss.Drain(300);
+		Engine.Frame();
 		Assert.Equal(700, Stats.score);
-		Engine.Frames(3);
+		Engine.Frames(2);
 		Assert.Equal("Beehive", Application.loadedLevelName);
 		Assert.Equal(2, Logic.stage);
 		Assert.Equal(9, GameObject.FindGameObjectsWithTag("HexRoom").Length);

@@ -126,6 +126,7 @@ public class GameFlowTests : World {
 		Assert.Equal(1, Get<AudioSource>("EnemyLayer").volume);
 		Assert.Contains(Get<AudioSource>("SoundObject").played, c => c.name == "door");
 		foreach (GameObject e in ActiveRoom.enemiesInThisRoom.ToArray()) e.GetComponent<AEnemyTemplate>().Drain(1000);
+		Engine.Frame();
 		Assert.Equal(0, Get<AudioSource>("EnemyLayer").volume);
 		Player.playerHealth = 0;
 		Engine.Frames(60);

@@ -7,8 +7,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // Each test starts from a reset world with the example's scenes, as the player starts the game.
-public abstract class World : IDisposable {
-	public void Dispose() { File.WriteAllText("/tmp/tl/" + GetType().Name + Guid.NewGuid() + ".log", log.ToString()); }
+public abstract class World {
 	protected readonly StringWriter log = new StringWriter();
 
 	protected World() {
@@ -37,7 +36,7 @@ public abstract class World : IDisposable {
 		GUIEntry button = Engine.gui.First(e => e.kind == kind && e.text == caption);
 		Input.mousePosition = new Vector3(button.rect.x + button.rect.width / 2, Screen.height - button.rect.y - button.rect.height / 2, 0);
 		Input.Press(KeyCode.Mouse0);
-		Engine.Frame();
+		Engine.Frames(2);
 	}
 
 	protected static void Put(GameObject go, float x, float z) {

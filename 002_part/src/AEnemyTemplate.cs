@@ -34,6 +34,14 @@ public class AEnemyTemplate : MonoBehaviour {
 		eCurrentHealth = eFullHealth;
 	}
 	
+	void Update () {
+		// Death waits for the enemy's own Update, so that it leaves its room's list outside the loops
+		// of melee and bombs over that list.
+		if (eCurrentHealth <= 0 && state != Enemystate.DEAD) {
+			Die();
+		}
+	}
+	
 	public IEnumerator InitialWait () {
 		yield return new WaitForSeconds(initialWaitTime);
 		if (state == Enemystate.STUNNED) {
@@ -122,13 +130,7 @@ public class AEnemyTemplate : MonoBehaviour {
 	}
 	
 	void LoseHealth (float dmg) {
-		if (state == Enemystate.DEAD) {
-			return;
-		}
 		eCurrentHealth -= dmg;
-		if (eCurrentHealth <= 0) {
-			Die();
-		}
 	}
 	
 	void Die () {

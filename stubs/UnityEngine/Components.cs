@@ -92,7 +92,6 @@ namespace UnityEngine {
 	public class Collision {
 		public Collider collider;
 		public Collision(Collider other) { collider = other; }
-		public GameObject gameObject { get { return collider.gameObject; } }
 	}
 
 	public class Animator : Behaviour {
@@ -100,7 +99,6 @@ namespace UnityEngine {
 		public void SetBool(string name, bool value) { parameters[name] = value; }
 		public void SetInteger(string name, int value) { parameters[name] = value; }
 		public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && (bool)v; }
-		public int GetInteger(string name) { object v; return parameters.TryGetValue(name, out v) ? (int)v : 0; }
 		internal override Component CopyTo(GameObject owner) {
 			var a = (Animator)base.CopyTo(owner);
 			a.parameters = new Dictionary<string, object>(parameters);

@@ -58,7 +58,6 @@ namespace UnityEngine {
 		public Transform transform { get { return (Transform)components[0]; } }
 		public GameObject gameObject { get { return this; } }
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) {
 			this.name = name;
 			var t = new Transform();
@@ -244,7 +243,6 @@ namespace UnityEngine {
 				if (value != null) value.children.Add(this);
 			}
 		}
-		public int childCount { get { return children.Count; } }
 
 		public Vector3 lossyScale {
 			get { return parent == null ? localScale : Vector3.Scale(parent.lossyScale, localScale); }
@@ -257,7 +255,6 @@ namespace UnityEngine {
 			get { return parent == null ? localRotation : parent.rotation * localRotation; }
 			set { localRotation = parent == null ? value : Quaternion.Inverse(parent.rotation) * value; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
 		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
@@ -271,7 +268,6 @@ namespace UnityEngine {
 		public void LookAt(Vector3 target) {
 			if (target != position) rotation = Quaternion.LookRotation(target - position);
 		}
-		public void LookAt(Transform target) { LookAt(target.position); }
 
 		public Transform FindChild(string childName) {
 			return children.Find(c => c.gameObject.name == childName && !c.destroyed);

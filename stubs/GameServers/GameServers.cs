@@ -32,17 +32,21 @@ public class GameServers {
 		while (listener.IsListening) {
 			HttpListenerContext context;
 			try { context = listener.GetContext(); } catch (Exception) { return; }
-			string body = new StreamReader(context.Request.InputStream).ReadToEnd();
-			Dictionary<string, string> form = Parse(body);
-			string answer;
-			lock (this) {
-				answer = Answer(context.Request.Url.AbsolutePath, form);
-			}
-			byte[] bytes = Encoding.UTF8.GetBytes(answer ?? "not found");
-			context.Response.StatusCode = answer == null ? 404 : 200;
-			context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-			context.Response.Close();
+			// A Stop while a request is under way leaves nothing to answer to.
+			try { Handle(context); } catch (Exception) { }
 		}
+	}
+
+	void Handle(HttpListenerContext context) {
+		string body = new StreamReader(context.Request.InputStream).ReadToEnd();
+		string answer;
+		lock (this) {
+			answer = Answer(context.Request.Url.AbsolutePath, Parse(body));
+		}
+		byte[] bytes = Encoding.UTF8.GetBytes(answer ?? "not found");
+		context.Response.StatusCode = answer == null ? 404 : 200;
+		context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+		context.Response.Close();
 	}
 
 	string Answer(string path, Dictionary<string, string> form) {

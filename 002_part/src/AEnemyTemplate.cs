@@ -95,9 +95,9 @@ public class AEnemyTemplate : MonoBehaviour {
 	void OnTriggerEnter (Collider other) {
 		if (other.GetComponent<BulletScript>() != null) {
 			// Shotsize passives scale the bullet, and a larger shot does more damage.
-			LoseHealth(other.GetComponent<BulletScript>().damage * other.transform.localScale.x);
+			eCurrentHealth -= other.GetComponent<BulletScript>().damage * other.transform.localScale.x;
 		} else if (other.GetComponent<TurretBullet>() != null) {
-			LoseHealth(turretShotDamage);
+			eCurrentHealth -= turretShotDamage;
 		}
 	}
 	
@@ -107,13 +107,13 @@ public class AEnemyTemplate : MonoBehaviour {
 		if (Random.value < playerScript.basicStunChance + playerScript.stunChanceAdded) {
 			GetStunned(playerScript.basicStunDuration);
 		}
-		LoseHealth(dmg);
+		eCurrentHealth -= dmg;
 	}
 	
 	public IEnumerator TakeBleedDMG (float dmg, int duration, float gap) {
 		for (int i = 0; i < duration; i++) {
 			yield return new WaitForSeconds(gap);
-			LoseHealth(dmg);
+			eCurrentHealth -= dmg;
 		}
 	}
 	
@@ -126,11 +126,7 @@ public class AEnemyTemplate : MonoBehaviour {
 	}
 	
 	public void Drain (float amount) {
-		LoseHealth(amount);
-	}
-	
-	void LoseHealth (float dmg) {
-		eCurrentHealth -= dmg;
+		eCurrentHealth -= amount;
 	}
 	
 	void Die () {

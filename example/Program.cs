@@ -27,7 +27,10 @@ public static class Program {
 		string[] args = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		switch (words[0]) {
 			case "frames": Engine.Frames(int.Parse(rest)); break;
-			case "press": Hold(rest, 1); break;
+			case "press":
+				Hold(rest, 1);
+				Engine.Frame();
+				break;
 			case "hold": Hold(args[0], int.Parse(args[1])); break;
 			case "mouse":
 				Input.mousePosition = new Vector3(float.Parse(args[0]), float.Parse(args[1]), 0);

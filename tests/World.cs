@@ -74,12 +74,8 @@ public abstract class World {
 		return pair.Value;
 	}
 
-	// Frames until done, for at most that many frames or, with a request under way, ten seconds.
+	// Frames until done, for at most that many frames.
 	protected static void Until(Func<bool> done, int frames = 300) {
-		var clock = System.Diagnostics.Stopwatch.StartNew();
-		for (int i = 0; (i < frames || clock.ElapsedMilliseconds < 10000) && !done(); i++) {
-			Engine.Frame();
-			System.Threading.Thread.Sleep(1);
-		}
+		for (int i = 0; i < frames && !done(); i++) Engine.Frame();
 	}
 }

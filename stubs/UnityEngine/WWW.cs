@@ -13,7 +13,7 @@ namespace UnityEngine {
 
 	public class WWW : IDisposable {
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
-		readonly Task<string> request;
+		internal readonly Task<string> request;
 		string failure;
 
 		public WWW(string url) : this(url, null) { }

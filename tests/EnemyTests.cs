@@ -34,6 +34,18 @@ public class EnemyTests : World {
 	}
 
 	[Fact]
+	public void ScoreDropsOfAnEnemyKilledOnThePlayerAreCollected() {
+		Enemy(Player.transform.position.x, Player.transform.position.z, 30);
+		Input.Press(KeyCode.Mouse1);
+		Engine.Frame();
+		int drops = Engine.SceneObjects().Count(go => go.name == "ScoreDrop(Clone)");
+		Engine.Frames(3);
+		Assert.True(drops > 0);
+		Assert.Equal(5 + 5 * drops, Stats.score);
+		Assert.DoesNotContain(Engine.SceneObjects(), go => go.name == "ScoreDrop(Clone)");
+	}
+
+	[Fact]
 	public void BleedDealsItsTicksAndAStunStopsTheEnemyForItsTime() {
 		AEnemyTemplate enemy = Enemy(0.4f, 0);
 		enemy.StartCoroutine(enemy.TakeBleedDMG(2, 3, 0.5f));

@@ -82,6 +82,7 @@ public class EnemyTests : World {
 		Assert.Equal("Beehive", Application.loadedLevelName);
 		Assert.Equal(2, Logic.stage);
 		Assert.Equal(9, GameObject.FindGameObjectsWithTag("HexRoom").Length);
+		Assert.Equal(500, Engine.SceneObjects().Where(go => go.name == "GuiBee(Clone)").Min(go => go.transform.position.x));
 		Assert.Equal(60, Player.playerHealth);
 	}
 }

@@ -18,6 +18,7 @@ public class GameFlowTests : World {
 		Engine.Frames(15);
 		Assert.Equal("End", Application.loadedLevelName);
 		Assert.True(Drawn("Type name and hit enter"));
+		Assert.True(Engine.gui.FindIndex(e => e.text == "end3d") < Engine.gui.FindIndex(e => e.text == "Type name and hit enter"));
 		Assert.Contains(Engine.gui, e => e.text.StartsWith("Hint: ") && e.text.Length > 10);
 		Assert.Equal("40\n", Stats.visualScores);
 		Click("TRY AGAIN");

@@ -33,4 +33,14 @@ public class HiveTests : World {
 			Assert.True(Mathf.Max(System.Math.Abs(room.transform.position.x - map.position.x), System.Math.Abs(room.transform.position.z - map.position.z)) + 0.87f <= size);
 		}
 	}
+
+	[Fact]
+	public void ALongWalkOverUsedSpotsPlacesNoRoomOnAnother() {
+		UnityEngine.Random.seed = 5;
+		Logic.stage = 9;
+		LoadHive();
+		GameObject[] rooms = GameObject.FindGameObjectsWithTag("HexRoom");
+		Assert.Equal(30, rooms.Length);
+		Assert.DoesNotContain(rooms, a => rooms.Any(b => b != a && Vector3.Distance(a.transform.position, b.transform.position) < 0.1f));
+	}
 }

@@ -16,6 +16,14 @@ public class PlayerTests : World {
 		Assert.Equal(0.8f, Player.transform.position.x, 3);
 		Engine.Frames(10);
 		Assert.Equal(0.8f, Player.transform.position.x, 3);
+		Input.Hold(KeyCode.W, 5);
+		Engine.Frames(5);
+		// The release falls in a frame with no physics step, as when the frame rate is above it.
+		Time.timeScale = 0;
+		Engine.Frame();
+		Time.timeScale = 1;
+		Engine.Frame();
+		Assert.Equal(RigidbodyConstraints.FreezePositionX, Player.rigidbody.constraints & RigidbodyConstraints.FreezePositionX);
 		Face(0, -1);
 		Assert.Equal(180, Player.transform.rotation.eulerAngles.y, 1);
 	}
@@ -218,6 +226,14 @@ public class PlayerTests : World {
 		Use("Turret");
 		Until(() => near.eCurrentHealth < 50, 100);
 		Assert.Equal(40, near.eCurrentHealth);
+	}
+
+	[Fact]
+	public void ATurretWithEveryEnemyOutOfRangeThrowsNothing() {
+		Enemy(60, 0);
+		Use("Turret");
+		Engine.Frames(3);
+		Assert.DoesNotContain("NullReferenceException", log.ToString());
 	}
 
 	[Fact]

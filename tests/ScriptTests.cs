@@ -105,7 +105,7 @@ public class ScriptTests : World {
 		var server = new GameServers();
 		server.Start();
 		try {
-			new GameObject("form").AddComponent<FeedbackSystem>();
+			FeedbackSystem form = new GameObject("form").AddComponent<FeedbackSystem>();
 			Engine.Frames(2);
 			Click("User", "TextField");
 			Input.Type("Ann");
@@ -117,13 +117,20 @@ public class ScriptTests : World {
 			Until(() => server.feedback.Count > 0);
 			Assert.Equal("UserAnn", server.feedback[0].Key);
 			Assert.Equal("say \\\"hi\\\" C:temp", server.feedback[0].Value);
+			// A second Send before the first answer: Unity calls OnGUI once for each GUI event of a frame.
+			Input.Press(KeyCode.Mouse0);
+			Engine.Frame();
+			form.OnGUI();
+			Until(() => server.feedback.Count == 3);
+			Engine.Frame();
+			Assert.Equal(3, log.ToString().Split("Server returns: UserAnn").Length - 1);
 		} finally {
 			server.Stop();
 		}
 		Click("Send");
 		Engine.Frames(5);
 		Assert.Contains("No connection available.", log.ToString());
-		Assert.Single(server.feedback);
+		Assert.Equal(3, server.feedback.Count);
 	}
 
 	[Fact]

@@ -52,27 +52,26 @@ public class FeedbackSystem : MonoBehaviour {
 			www = new WWW (urlbase, form);
 
 			// handle the CGI response
-			StartCoroutine (sendData());
+			StartCoroutine (sendData(www));
 		} else {
 			Debug.Log("No connection available.");
 		}
 
 	}
 			
-	IEnumerator sendData() {
-		// Resumes once the request finishes; www is a single field, so a second Send replaces the
-		// pending request.
+	IEnumerator sendData(WWW www) {
+		// Resumes once the request finishes; each Send waits on and disposes of its own request.
 		yield return www;
 
 		//check for errors
 		if (www.error == null) {
 			wwwAnswer = www.text;
 			Debug.Log("Server returns: " + wwwAnswer);
-			www.Dispose();
 
 		} else {
 			Debug.Log("Network Error: " + www.error + ". No data was sent.");
 		}
+		www.Dispose();
 	}
 			
 	private bool hasConnection() {

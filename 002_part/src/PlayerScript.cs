@@ -24,6 +24,7 @@ public class PlayerScript : MonoBehaviour {
 	private Vector3 speedLeft = new Vector3(-.8f,0,0);
 	private Vector3 speedUp = new Vector3(0,0,.8f);
 	private Vector3 speedDown = new Vector3(0,0,-.8f);
+	private bool movementKeyReleased = false;
 	/// <summary>
 	/// Both melee and ranged cooldowns start at the unscaled base. After the first reset they
 	/// become base times factor; for example, cdTime 18 with cdFactor 0.5 gives 9 steps.
@@ -234,7 +235,7 @@ public class PlayerScript : MonoBehaviour {
 			rigidbody.MovePosition(rigidbody.position + speedRight * speedFactor * Time.deltaTime);
 		}
 		// Freezing all axes on release stops the body at once instead of letting physics slide it.
-		if (Input.GetKeyUp("w") || Input.GetKeyUp("a") || Input.GetKeyUp("s") || Input.GetKeyUp("d") ) {
+		if (movementKeyReleased) {
 			rigidbody.constraints = RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotationY | RigidbodyConstraints.FreezeRotationZ| RigidbodyConstraints.FreezeRotationX;
 		}
 		
@@ -244,15 +245,21 @@ public class PlayerScript : MonoBehaviour {
 		
 		// Switch to idle only when the last movement key is up, so releasing one of two keys keeps
 		// walking.
-		if (Input.GetKeyUp("w") || Input.GetKeyUp("a") || Input.GetKeyUp("s") || Input.GetKeyUp("d") ) {
+		if (movementKeyReleased) {
 			if(!Input.GetKey("w") && !Input.GetKey("a") && !Input.GetKey("s") && !Input.GetKey("d")) {
 				playerAnimator.SetInteger("AnimationIndex", (1));
 			}
 		}
+		movementKeyReleased = false;
 	
 	}
 	
 	void GetKeys() {
+		// A key-up lasts one frame, and a frame may have no FixedUpdate step, so MovePlayer reads it
+		// from here.
+		if (Input.GetKeyUp("w") || Input.GetKeyUp("a") || Input.GetKeyUp("s") || Input.GetKeyUp("d") ) {
+			movementKeyReleased = true;
+		}
 		// Shift plus left click is the melee alternative, so it must not also fire a shot.
 		if (Input.GetMouseButton(0) && canAttack && !Input.GetKey(KeyCode.LeftShift)) {
 			canAttack = false;

@@ -37,7 +37,9 @@ public class Turret : MonoBehaviour {
 					nearestEnemy = enemy;
 				}
 			}
-			transform.FindChild("Head").LookAt(nearestEnemy.transform.position);
+			if (nearestEnemy != null){
+				transform.FindChild("Head").LookAt(nearestEnemy.transform.position);
+			}
 		}
 	}
 	

@@ -10,7 +10,7 @@ public class TurretBullet : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		if (nearestEnemy != null){
+		if (turret.GetComponent<Turret>().nearestEnemy != null){
 			this.transform.LookAt(turret.GetComponent<Turret>().nearestEnemy.transform.position);
 		}
 		nearestEnemy = turret.GetComponent<Turret>().nearestEnemy;

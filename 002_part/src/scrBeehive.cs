@@ -236,8 +236,9 @@ public class scrBeehive : MonoBehaviour {
 				
 			}
 
-			// Contains compares float coordinates exactly, so revisiting a spot only matches when
-			// the same sums give the same float.
+			// Contains compares float coordinates exactly, so g3 is snapped to its row; else a spot
+			// reached by other sums could differ in the last bit and get a second room.
+			newHexVector.g3 = Mathf.Round(newHexVector.g3 / Mathf.Sin (Mathf.PI / 3)) * Mathf.Sin (Mathf.PI / 3);
 			if (!usedCoordinates.Contains(newHexVector) && clusterSize < maxClusterSize){
 				GameObject newHex = Instantiate(hex, new Vector3(newHexVector.g1*hexDistance, 0, newHexVector.g3*hexDistance), Quaternion.identity) as GameObject;
 				newHex.transform.Rotate(-90, 0, 0);
@@ -558,6 +559,9 @@ public class scrBeehive : MonoBehaviour {
 		
 		
 		clusterSize = 0;
+		enemiesInLevel = 0;
+		itemsInLevel = 0;
+		beesInLevel = 0;
 		activeExits.Clear();
 		completedRooms.Clear();
 		

@@ -69,6 +69,10 @@ public class scrEnd : MonoBehaviour {
 		
 		GUI.matrix = Matrix4x4.TRS (new Vector3(0,0,0), Quaternion.identity, new Vector3(rx, ry ,1));
 		
+		GUI.DrawTexture(new Rect (0, 0, 1280, 720), gameOverBase);
+		
+		GUI.DrawTexture(new Rect (0, 0, 1280, 720), end3dgui, ScaleMode.ScaleToFit);
+		
 		GUI.skin = menuSkin;
 		GUI.skin.label.alignment = TextAnchor.MiddleCenter;
 		if (statScript.newScoreEntered){
@@ -84,11 +88,6 @@ public class scrEnd : MonoBehaviour {
 		GUI.Label(new Rect(480, 170, 30, 300), statScript.visualRanks);
 		GUI.Label(new Rect(520, 170, 200, 300), statScript.visualNames);
 		GUI.Label(new Rect(750, 170, 100, 300), statScript.visualScores);
-		
-		// Both textures are drawn after the labels, so in IMGUI order they cover the score table.
-		GUI.DrawTexture(new Rect (0, 0, 1280, 720), gameOverBase);
-		
-		GUI.DrawTexture(new Rect (0, 0, 1280, 720), end3dgui, ScaleMode.ScaleToFit);
 
 		GUI.skin.label.alignment = TextAnchor.LowerCenter;
 		GUI.Label(new Rect (320, 380, 640, 150), "Hint: " + hint);

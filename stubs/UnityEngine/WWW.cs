@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: WWW makes a real HTTP GET, or a POST of a url-encoded WWWForm.
+// Stand-in for the Unity engine: WWW makes a real HTTP GET, or a POST of a url-encoded WWWForm; once
+// disposed, it can't be read.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -15,6 +16,7 @@ namespace UnityEngine {
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 		internal readonly Task<string> request;
 		string failure;
+		bool disposed;
 
 		public WWW(string url) : this(url, null) { }
 		public WWW(string url, WWWForm form) {
@@ -36,8 +38,14 @@ namespace UnityEngine {
 		}
 
 		public bool isDone { get { return request.IsCompleted; } }
-		public string text { get { return isDone ? request.Result : string.Empty; } }
-		public string error { get { return isDone ? failure : null; } }
-		public void Dispose() { }
+		public string text { get { return Live(isDone ? request.Result : string.Empty); } }
+		public string error { get { return Live(isDone ? failure : null); } }
+		public void Dispose() { disposed = true; }
+
+		// A disposed request can't be read any more.
+		string Live(string value) {
+			if (disposed) throw new ObjectDisposedException("WWW");
+			return value;
+		}
 	}
 }

@@ -40,8 +40,8 @@ public class Bee : MonoBehaviour {
 		infectionBar = transform.FindChild("BeeInfection").gameObject;
 		statScript =  GameObject.Find("DontDestroyOnLoad").GetComponent<scrStats>();
 		playerScript = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerScript>();
-		hpBase = (GameObject) transform.FindChild("BeeInfectionBase").gameObject;
-		hpSprite = (GameObject) transform.FindChild("BeeInfection").gameObject;
+		hpBase = transform.FindChild("BeeInfectionBase").gameObject;
+		hpSprite = transform.FindChild("BeeInfection").gameObject;
 		beeBone = transform.FindChild("BeeMesh").gameObject;
 	}
 	

@@ -602,9 +602,9 @@ public class PlayerScript : MonoBehaviour {
 		}
 		
 		// Floored step count; for example, 50 with factor 1.5 gives 75 steps.
-		float roomDuration = Mathf.FloorToInt(roomStartInvincibility * roomStartInvincibilityFactor);
+		int roomDuration = Mathf.FloorToInt(roomStartInvincibility * roomStartInvincibilityFactor);
 		
-		BecomeInvincible((int)roomDuration);
+		BecomeInvincible(roomDuration);
 		// activeHex must switch before InitializeEnemies so that the new room, not the old one, is
 		// populated.
 		scrBeehive.activeHex = newActiveHex;

@@ -449,9 +449,7 @@ public class scrBeehive : MonoBehaviour {
 			
 				Vector3 spawnPos = new Vector3(unusedMiniHexes[n].transform.position.x, spawnY, unusedMiniHexes[n].transform.position.z);
 			
-				var beevar = bee;
-				
-				GameObject newBee = Instantiate(beevar, spawnPos, Quaternion.identity) as GameObject;
+				GameObject newBee = Instantiate(bee, spawnPos, Quaternion.identity) as GameObject;
 				var yRot = Random.Range(0, 359);
 				newBee.transform.Rotate(80, yRot, 0);
 				newBee.GetComponent<Bee>().room = unusedMiniHexes[n].transform.parent.gameObject;

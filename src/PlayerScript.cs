@@ -192,7 +192,7 @@ public class PlayerScript : MonoBehaviour {
 		// The isAlive guard makes the death sequence run once; EndGame follows three seconds
 		// later.
 		if (playerHealth <= 0 && isAlive) {
-			playerAnimator.SetInteger("AnimationIndex", (0));
+			playerAnimator.SetInteger("AnimationIndex", 0);
 			isAlive = false;
 			audioscript.playerFound = false;
 			audioscript.AdjustSoundLayer("Health", 0);
@@ -240,14 +240,14 @@ public class PlayerScript : MonoBehaviour {
 		}
 		
 		if (Input.GetKey("w") || Input.GetKey("a") || Input.GetKey("s") || Input.GetKey("d") ) {
-			playerAnimator.SetInteger("AnimationIndex", (2));
+			playerAnimator.SetInteger("AnimationIndex", 2);
 		}
 		
 		// Switch to idle only when the last movement key is up, so releasing one of two keys keeps
 		// walking.
 		if (movementKeyReleased) {
 			if(!Input.GetKey("w") && !Input.GetKey("a") && !Input.GetKey("s") && !Input.GetKey("d")) {
-				playerAnimator.SetInteger("AnimationIndex", (1));
+				playerAnimator.SetInteger("AnimationIndex", 1);
 			}
 		}
 		movementKeyReleased = false;
@@ -291,7 +291,7 @@ public class PlayerScript : MonoBehaviour {
 		if (Input.GetKeyDown(KeyCode.R) && nearItem == true && itemToCollect != null && itemToCollect.tag == "ActiveItem") {
 			itemToCollect.GetComponent<scrItem>().CollectItem(0, itemToCollect.transform.position);
 			nearItem = false;
-			playerAnimator.SetInteger("AnimationIndex", (4));
+			playerAnimator.SetInteger("AnimationIndex", 4);
 			itemPickupAni = true;
 		}	
 		
@@ -301,7 +301,7 @@ public class PlayerScript : MonoBehaviour {
 			if (Input.GetKeyDown(KeyCode.Alpha1)) {
 				scrInventory.slotSelectionActive = false;
 				itemToCollect.GetComponent<scrItem>().CollectItem(1, itemToCollect.transform.position);
-				playerAnimator.SetInteger("AnimationIndex", (4));
+				playerAnimator.SetInteger("AnimationIndex", 4);
 				itemPickupAni = true;
 			}
 			
@@ -309,7 +309,7 @@ public class PlayerScript : MonoBehaviour {
 				scrInventory.slotSelectionActive = false;
 				itemToCollect.GetComponent<scrItem>().CollectItem(2, itemToCollect.transform.position);
 			
-				playerAnimator.SetInteger("AnimationIndex", (4));
+				playerAnimator.SetInteger("AnimationIndex", 4);
 				itemPickupAni = true;
 			}
 			
@@ -317,7 +317,7 @@ public class PlayerScript : MonoBehaviour {
 				scrInventory.slotSelectionActive = false;
 				itemToCollect.GetComponent<scrItem>().CollectItem(3, itemToCollect.transform.position);
 				
-				playerAnimator.SetInteger("AnimationIndex", (4));
+				playerAnimator.SetInteger("AnimationIndex", 4);
 				itemPickupAni = true;
 			}
 			
@@ -328,7 +328,7 @@ public class PlayerScript : MonoBehaviour {
 			// Usable once enough rooms are completed; with activeItemCD 3, three rooms must be
 			// counted by HexTransition or LeaveLevel.
 			if (completeRoomsSinceItemUse >= activeItemCD) {
-				playerAnimator.SetInteger("AnimationIndex", (5));
+				playerAnimator.SetInteger("AnimationIndex", 5);
 				itemUseAni = true;
 				scrInventory.UseActiveItem();
 				completeRoomsSinceItemUse = 0;
@@ -462,7 +462,7 @@ public class PlayerScript : MonoBehaviour {
 		if (itemPickupAni) {
 			itemPickupAniTimer--;
 			if (itemPickupAniTimer <= 0) {
-				playerAnimator.SetInteger("AnimationIndex", (1));
+				playerAnimator.SetInteger("AnimationIndex", 1);
 				itemPickupAni = false;
 				itemPickupAniTimer = 1;
 			}
@@ -471,7 +471,7 @@ public class PlayerScript : MonoBehaviour {
 		if (itemUseAni) {
 			itemUseAniTimer--;
 			if (itemUseAniTimer <= 0) {
-				playerAnimator.SetInteger("AnimationIndex", (1));
+				playerAnimator.SetInteger("AnimationIndex", 1);
 				itemUseAni = false;
 				itemUseAniTimer = 1;
 			}
@@ -481,7 +481,7 @@ public class PlayerScript : MonoBehaviour {
 		if (getDamageAni) {
 			getDamageAniTimer--;
 			if (getDamageAniTimer <= 0) {
-				playerAnimator.SetInteger("AnimationIndex", (1));
+				playerAnimator.SetInteger("AnimationIndex", 1);
 				getDamageAni = false;
 				getDamageAniTimer = 1;
 			}
@@ -529,7 +529,7 @@ public class PlayerScript : MonoBehaviour {
 			Vector3 parPos = chestBone.transform.position;
 			GameObject parClone = Instantiate(damageParticles, parPos, Quaternion.identity) as GameObject;
 			parClone.transform.rotation = transform.rotation;
-			playerAnimator.SetInteger("AnimationIndex", (3));
+			playerAnimator.SetInteger("AnimationIndex", 3);
 			
 		}
 		
@@ -741,7 +741,7 @@ public class PlayerScript : MonoBehaviour {
 		}
 		
 		if (textToDraw != string.Empty) {
-			GUI.DrawTexture (new Rect(0,0,1280,720), textLines);
+			GUI.DrawTexture (new Rect(0,0,native_width,native_height), textLines);
 		}
 		
 		GUI.Label (new Rect (490,50,300,40), textToDraw);

@@ -69,20 +69,20 @@ public class scrEnd : MonoBehaviour {
 		
 		GUI.matrix = Matrix4x4.TRS (new Vector3(0,0,0), Quaternion.identity, new Vector3(rx, ry ,1));
 		
-		GUI.DrawTexture(new Rect (0, 0, 1280, 720), gameOverBase);
+		GUI.DrawTexture(new Rect (0, 0, native_width, native_height), gameOverBase);
 		
-		GUI.DrawTexture(new Rect (0, 0, 1280, 720), end3dgui, ScaleMode.ScaleToFit);
+		GUI.DrawTexture(new Rect (0, 0, native_width, native_height), end3dgui, ScaleMode.ScaleToFit);
 		
 		GUI.skin = menuSkin;
 		GUI.skin.label.alignment = TextAnchor.MiddleCenter;
 		if (statScript.newScoreEntered){
-			GUI.Label(new Rect(0, 415, 1280, 30), "Type name and hit enter");
+			GUI.Label(new Rect(0, 415, native_width, 30), "Type name and hit enter");
 		}
 		else if (statScript.nameEntered){
-			GUI.Label(new Rect(0, 415, 1280, 30), "Highscore Saved");
+			GUI.Label(new Rect(0, 415, native_width, 30), "Highscore Saved");
 		}
 		else{
-			GUI.Label(new Rect(0, 415, 1280, 30), "Your Score: " + statScript.score);
+			GUI.Label(new Rect(0, 415, native_width, 30), "Your Score: " + statScript.score);
 		}
 		GUI.skin.label.alignment = TextAnchor.UpperLeft;
 		GUI.Label(new Rect(480, 170, 30, 300), statScript.visualRanks);

@@ -91,7 +91,7 @@ public class scrMainGUI : MonoBehaviour {
 		GUI.skin = skin;
 		
 		if (Application.loadedLevelName != "Load"){
-			GUI.DrawTexture(new Rect (0, 0, 1280, 720), guiBase);
+			GUI.DrawTexture(new Rect (0, 0, native_width, native_height), guiBase);
 			GUI.skin.label.fontSize = 30;
 			GUI.Label(new Rect (900, 20, 150, 35), "SCORE: " + statScript.score);
 			GUI.Label(new Rect (1100, 20, 150, 35), "STAGE: " + GameObject.Find ("GameLogic").GetComponent<scrBeehive>().stage);
@@ -150,7 +150,7 @@ public class scrMainGUI : MonoBehaviour {
 				
 		if (paused) {
 			GUI.skin = menuskin;
-			GUI.DrawTexture(new Rect (0,0, 1280, 720), pauseImage, ScaleMode.ScaleToFit);
+			GUI.DrawTexture(new Rect (0,0, native_width, native_height), pauseImage, ScaleMode.ScaleToFit);
 						
 			if (GUI.Button( new Rect(521, 560, 234, 44), "RESUME")) {
 				Time.timeScale = 1.0f;

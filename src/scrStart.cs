@@ -71,8 +71,8 @@ public class scrStart : MonoBehaviour {
 		GUI.skin = menuSkin;
 		
 		if(introIsOpen == false){
-			GUI.DrawTexture(new Rect (0,0, 1280, 720), currentBase);
-			GUI.DrawTexture(new Rect (0,0, 1280, 720), load3dgui, ScaleMode.ScaleToFit);
+			GUI.DrawTexture(new Rect (0,0, native_width, native_height), currentBase);
+			GUI.DrawTexture(new Rect (0,0, native_width, native_height), load3dgui, ScaleMode.ScaleToFit);
 			GUI.skin.button.fontSize = 28;
 
 			if( GUI.Button( new Rect(521, 528, 234, 44), "START"))
@@ -103,8 +103,8 @@ public class scrStart : MonoBehaviour {
 		} else { // introIsOpen == true, so display intro screens!
 			GUI.skin = introSkin;
 			GUI.skin.label.alignment = TextAnchor.MiddleCenter;
-			GUI.DrawTexture(new Rect (0,0, 1280, 720), introList[currentIntroImage].image);
-			GUI.DrawTexture(new Rect (0,0, 1280, 720), introOverlay);
+			GUI.DrawTexture(new Rect (0,0, native_width, native_height), introList[currentIntroImage].image);
+			GUI.DrawTexture(new Rect (0,0, native_width, native_height), introOverlay);
 			GUI.Label(new Rect(240, 570, 800, 200), introList[currentIntroImage].text);
 			if( GUI.Button(new Rect(1120, 650, 40, 44), string.Empty)){
 				audioscript.Button();

@@ -377,9 +377,9 @@ public class PlayerScript : MonoBehaviour {
 	
 	public Vector3 GetWorldPositionOnPlane(Vector3 screenPosition, float y) {
         Ray ray = Camera.main.ScreenPointToRay(screenPosition);
-        Plane xy = new Plane(Vector3.up, new Vector3(0,y,0));
+        Plane xz = new Plane(Vector3.up, new Vector3(0,y,0));
         float distance;
-        xy.Raycast(ray, out distance);
+        xz.Raycast(ray, out distance);
 		return ray.GetPoint(distance);
     }
 	

@@ -12,7 +12,7 @@ public class Turret : MonoBehaviour {
 	private float fullShotCooldown = 50f;
 	private bool canShoot = true;
 	
-	private bool destroyBullet;
+	private bool destroyTurret;
 	
 	
 	// Use this for initialization
@@ -31,9 +31,9 @@ public class Turret : MonoBehaviour {
 		if(room.GetComponent<scrRoom>().enemiesInThisRoom.Count > 0){
 			float min = 50;
 			foreach (GameObject enemy in room.GetComponent<scrRoom>().enemiesInThisRoom){
-				float x = Vector3.Distance(this.transform.position, enemy.transform.position);
-				if(x < min){
-					min = x;
+				float distance = Vector3.Distance(this.transform.position, enemy.transform.position);
+				if(distance < min){
+					min = distance;
 					nearestEnemy = enemy;
 				}
 			}
@@ -64,9 +64,9 @@ public class Turret : MonoBehaviour {
 	void checkLifetime(){
 		lifetime -= Time.fixedDeltaTime;
 		if(lifetime <= 0){
-			destroyBullet = true;
+			destroyTurret = true;
 		}
-		if(destroyBullet){
+		if(destroyTurret){
 			Destroy (this.gameObject);
 		}
 		if(room.GetComponent<scrRoom>().enemiesInThisRoom.Count <=0){

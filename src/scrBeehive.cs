@@ -491,9 +491,9 @@ public class scrBeehive : MonoBehaviour {
 		GameObject.Find ("SoundObject").GetComponent<AudioController>().AdjustSoundLayer("Health", 0.4f);
 		
 		GameObject[] floors = GameObject.FindGameObjectsWithTag("TransparentFloor");
-		foreach (GameObject gO in floors){
+		foreach (GameObject floor in floors){
 			// The high render queue makes transparent floors draw after the other geometry.
-			gO.renderer.material.renderQueue = 100000;
+			floor.renderer.material.renderQueue = 100000;
 		}
 		
 	}

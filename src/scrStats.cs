@@ -109,13 +109,13 @@ public class scrStats : MonoBehaviour {
 				while((line = sr.ReadLine()) != null){
 					if(line.Length > 0 && line.Substring(0, 1) != "#"){
 
-						string[] currentLines = line.Split (':');
+						string[] nameScorePair = line.Split (':');
 
-						int temp;
-						if(int.TryParse (currentLines [1], out temp)) {
+						int parsedScore;
+						if(int.TryParse (nameScorePair [1], out parsedScore)) {
 							highscoreEntry hse;
-							hse.playerName = currentLines [0];
-							hse.scoreInStruct = temp;
+							hse.playerName = nameScorePair [0];
+							hse.scoreInStruct = parsedScore;
 							highscore.Add (hse);	
 						}
 					}

@@ -10,10 +10,10 @@ public class TurretBullet : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		if (turret.GetComponent<Turret>().nearestEnemy != null){
+		nearestEnemy = turret.GetComponent<Turret>().nearestEnemy;
+		if (nearestEnemy != null){
 			this.transform.LookAt(turret.GetComponent<Turret>().nearestEnemy.transform.position);
 		}
-		nearestEnemy = turret.GetComponent<Turret>().nearestEnemy;
 	}
 	
 	// Update is called once per frame
